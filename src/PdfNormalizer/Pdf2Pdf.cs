@@ -561,9 +561,9 @@ namespace PdfNormalizer
                         // acts as a page count, not a page number.
                         pdfParameters.PageNumber = i + 1;
                         pdfParameters.PDFCrop = (InDesignServer.idPDFCrop)ImportParameter.Box;
-                        // pageImported is already incremented when compared, so it is at least 2
-                        // here and docParameters is never passed in this overload.
-                        PlacePdf(currentPage, item.Item1, ImportParameter, exitOnError, (pageImported.Equals(1)) ? docParameters : null);
+                        // pageImported is already incremented here, so the page just taken is
+                        // pageImported - 1 and only the first one gets docParameters.
+                        PlacePdf(currentPage, item.Item1, ImportParameter, exitOnError, ((pageImported - 1).Equals(1)) ? docParameters : null);
                     }
                 }
             }
@@ -611,9 +611,6 @@ namespace PdfNormalizer
                 InDesignServer.Pages pagesCollection = newDocument.Pages;
                 int nbPages = pdfFullFileName.Length;
                 int docNbPages = pagesCollection.Count;
-                // docNbPages keeps its final value after this loop and bounds the placing loop, so
-                // if the new document starts with more pages than files, the array is read beyond
-                // its last entry.
                 for (; docNbPages < nbPages; docNbPages++)
                 {
                     pagesCollection.Add(InDesignServer.idLocationOptions.idUnknown, Missing.Value);
@@ -621,7 +618,7 @@ namespace PdfNormalizer
 
                 int index = 1;
                 InDesignServer.Page currentPage = null;
-                for (int i = 1; i <= docNbPages; i++)
+                for (int i = 1; i <= nbPages; i++)
                 {
                     currentPage = pagesCollection[i];
                     // index stays 1, so only the first page of every file is placed.
@@ -746,9 +743,9 @@ namespace PdfNormalizer
                     {
                         currentPage = pagesCollection[pageImported++];
                         pdfParameters.PDFCrop = (InDesignServer.idPDFCrop)ImportParameter.Box;
-                        // As in the list-of-tuples overload, pageImported is at least 2 here, so
-                        // docParameters is never passed.
-                        PlacePdf(currentPage, finalPdf, ImportParameter, exitOnError, (pageImported.Equals(1)) ? docParameters : null);
+                        // As in the list-of-tuples overload, only the first page taken gets
+                        // docParameters.
+                        PlacePdf(currentPage, finalPdf, ImportParameter, exitOnError, ((pageImported - 1).Equals(1)) ? docParameters : null);
                     }
                 }
             }
