@@ -1,6 +1,6 @@
 // Stand-in declarations for the part of InDesign Server's type library that src/InDesignServer/out.cs
 // does not hold: only the interfaces, members and enums that PdfNormalizer calls, written from its
-// calls. They carry no real GUIDs or DispIds; the stand-in server in this folder implements them.
+// calls. They carry no real GUIDs or DispIds; the stand-in server in this folder serves them.
 namespace InDesignServer
 {
     /// <summary>
