@@ -33,7 +33,8 @@ namespace InDesignServer.StandIn
         /// Start a stand-in server under a configuration name, or get the one already running.
         /// </summary>
         /// <param name="configuration">The configuration name, as given to Pdf2Pdf</param>
-        public static void Start(string configuration = "configuration_noport")
+        /// <returns>The application, an InDesignServer.Application</returns>
+        public static object Start(string configuration = "configuration_noport")
         {
             lock (PatchLock)
             {
@@ -45,7 +46,7 @@ namespace InDesignServer.StandIn
                     _patched = true;
                 }
             }
-            Served.GetOrAdd(configuration, name => new StandInApplication(name));
+            return Dispatch.Wrap("Application", Served.GetOrAdd(configuration, name => new StandInApplication(name)));
         }
 
         /// <summary>
