@@ -21,10 +21,6 @@ namespace InDesignServer.StandIn
         /// </summary>
         private const double PointsPerMillimetre = 72 / 25.4;
         /// <summary>
-        /// The application the document is open in.
-        /// </summary>
-        private readonly StandInApplication _application;
-        /// <summary>
         /// The page width in points.
         /// </summary>
         private double _pageWidth = 595.276;
@@ -40,7 +36,7 @@ namespace InDesignServer.StandIn
         /// <param name="blank">False for a document with no page, to be read from a file</param>
         internal StandInDocument(StandInApplication application, bool blank = true)
         {
-            _application = application;
+            Application = application;
             AllPages = new List<StandInPage>();
             AllSections = new List<StandInSection>();
             MarginPreferences = new StandInMargins();
@@ -64,7 +60,7 @@ namespace InDesignServer.StandIn
         /// <summary>
         /// The application the document is open in.
         /// </summary>
-        internal StandInApplication Application { get { return _application; } }
+        internal StandInApplication Application { get; private set; }
 
         /// <summary>
         /// The document's pages, in order.
@@ -241,8 +237,9 @@ namespace InDesignServer.StandIn
                     throw new COMException("The document has no file to save to", unchecked((int)0x80070057));
                 }
                 File.WriteAllLines(fileName, Write());
+                FileName = fileName;
             }
-            _application.OpenDocuments.Remove(this);
+            Application.OpenDocuments.Remove(this);
         }
 
         /// <summary>

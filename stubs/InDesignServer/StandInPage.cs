@@ -236,24 +236,15 @@ namespace InDesignServer.StandIn
         }
 
         /// <summary>
-        /// Move to a position (left, top), or by an offset, in the current units.
+        /// Move to a position (left, top) in the current units.
         /// </summary>
-        /// <param name="To">The new left and top, or null (Missing)</param>
-        /// <param name="By">The offset, when To is null</param>
+        /// <param name="To">The new left and top</param>
+        /// <param name="By">Not read: the library moves to a position</param>
         public void Move(object To, object By)
         {
-            object[] to = To as object[];
-            if (to != null)
-            {
-                Left = _document.ToPoints(to[0], true);
-                Top = _document.ToPoints(to[1], false);
-            }
-            else
-            {
-                object[] by = (object[])By;
-                Left += _document.ToPoints(by[0], true);
-                Top += _document.ToPoints(by[1], false);
-            }
+            object[] to = (object[])To;
+            Left = _document.ToPoints(to[0], true);
+            Top = _document.ToPoints(to[1], false);
         }
     }
 
