@@ -181,9 +181,13 @@ namespace PdfNormalizer.Tests
                 pdf2Pdf.ImportParameter.PageWidth = "254";
                 pdf2Pdf.ImportParameter.PageHeight = "254";
                 pdf2Pdf.ImportParameter.NbPage = 3;
-                string[] saved = Save(pdf2Pdf, pdf2Pdf.CreateDoublePagesPdf(Pdf("a.pdf", 127, 254, 127, 254, 127, 254)));
+                string pdf = Pdf("a.pdf", 127, 254, 127, 254, 127, 254);
+                string[] saved = Save(pdf2Pdf, pdf2Pdf.CreateDoublePagesPdf(pdf));
                 Assert.Equal("254x254", PageSize(saved));
                 Assert.Equal(new[] { "a.pdf#1@128,0", "a.pdf#2@0,0 a.pdf#3@128,0" }, Pages(saved));
+                // A width in decimals places the odd pages as its whole millimetres do.
+                pdf2Pdf.ImportParameter.PageWidth = "254.5";
+                Assert.Equal(Pages(saved), Pages(Save(pdf2Pdf, pdf2Pdf.CreateDoublePagesPdf(pdf))));
             }
         }
 

@@ -246,7 +246,7 @@ namespace PdfNormalizer
                     if (!string.IsNullOrEmpty(fileName))
                     {
                         string fileFolderName = Path.GetDirectoryName(fileName);
-                        if (!Directory.Exists(fileFolderName))
+                        if (!string.IsNullOrEmpty(fileFolderName) && !Directory.Exists(fileFolderName))
                         {
                             Directory.CreateDirectory(fileFolderName);
                         }
@@ -355,7 +355,7 @@ namespace PdfNormalizer
                 InDesignServer.MarginPreference marginParameters = newDocument.MarginPreferences;
 
                 // Width and height are applied only when given, otherwise the new document keeps
-                // InDesign's default page size.
+                // InDesign's default page size until PlacePdf gives it the first PDF page's size.
                 if (!string.IsNullOrEmpty(ImportParameter.PageWidth))
                 {
                     docParameters.PageWidth = ImportParameter.PageWidth;
@@ -393,9 +393,9 @@ namespace PdfNormalizer
                     currentPage = pagesCollection[pageNumber];
                     pdfParameters.PageNumber = j;
                     pdfParameters.PDFCrop = (InDesignServer.idPDFCrop)ImportParameter.Box;
-                    // Even PDF pages sit at the left edge and odd ones at half the page width plus
-                    // one, so PageWidth must parse as an integer here: for width "420" odd pages
-                    // get Left "211".
+                    // Even PDF pages sit at the left edge and odd ones at half the document's page
+                    // width, in whole millimetres, plus one: for width "420" odd pages get Left
+                    // "211". With no PageWidth given, the document's width at that moment is used.
                     if (j%2 == 0)
                     {
                         // Left is written back into the shared ImportParameter, so after this
@@ -404,7 +404,7 @@ namespace PdfNormalizer
                     }
                     else
                     {
-                        ImportParameter.Left = ((int.Parse(ImportParameter.PageWidth)/2)+1).ToString();
+                        ImportParameter.Left = (((int)Convert.ToDouble(docParameters.PageWidth)/2)+1).ToString();
                     }
 
                     // Only the first PDF page receives the document preferences; later calls get
