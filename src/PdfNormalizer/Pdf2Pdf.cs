@@ -346,9 +346,9 @@ namespace PdfNormalizer
             try
             {
                 newDocument = CurrentAppInstance.Documents.Add(Missing.Value);
-                // The previous preferences are kept here but not restored in this method, so the
-                // returned document keeps millimetre units and page origin.
-                PreferencesDocument preferences = SetPreferences(newDocument);
+                // The previous preferences are not restored in this method, so the returned
+                // document keeps millimetre units and page origin.
+                SetPreferences(newDocument);
 
                 InDesignServer.PDFPlacePreference pdfParameters = CurrentAppInstance.PDFPlacePreferences;
                 InDesignServer.DocumentPreference docParameters = newDocument.DocumentPreferences;
@@ -431,7 +431,7 @@ namespace PdfNormalizer
             try
             {
                 newDocument = CurrentAppInstance.Documents.Add(Missing.Value);
-                PreferencesDocument preferences = SetPreferences(newDocument);
+                SetPreferences(newDocument);
 
                 InDesignServer.PDFPlacePreference pdfParameters = CurrentAppInstance.PDFPlacePreferences;
                 InDesignServer.DocumentPreference docParameters = newDocument.DocumentPreferences;
@@ -514,7 +514,7 @@ namespace PdfNormalizer
             try
             {
                 newDocument = CurrentAppInstance.Documents.Add(Missing.Value);
-                PreferencesDocument preferences = SetPreferences(newDocument);
+                SetPreferences(newDocument);
 
                 InDesignServer.PDFPlacePreference pdfParameters = CurrentAppInstance.PDFPlacePreferences;
                 InDesignServer.DocumentPreference docParameters = newDocument.DocumentPreferences;
@@ -586,7 +586,7 @@ namespace PdfNormalizer
             try
             {
                 newDocument = CurrentAppInstance.Documents.Add(Missing.Value);
-                PreferencesDocument preferences = SetPreferences(newDocument);
+                SetPreferences(newDocument);
 
                 InDesignServer.PDFPlacePreference pdfParameters = CurrentAppInstance.PDFPlacePreferences;
                 InDesignServer.DocumentPreference docParameters = newDocument.DocumentPreferences;
@@ -616,13 +616,12 @@ namespace PdfNormalizer
                     pagesCollection.Add(InDesignServer.idLocationOptions.idUnknown, Missing.Value);
                 }
 
-                int index = 1;
                 InDesignServer.Page currentPage = null;
                 for (int i = 1; i <= nbPages; i++)
                 {
                     currentPage = pagesCollection[i];
-                    // index stays 1, so only the first page of every file is placed.
-                    pdfParameters.PageNumber = index;
+                    // Only the first page of every file is placed.
+                    pdfParameters.PageNumber = 1;
                     pdfParameters.PDFCrop = (InDesignServer.idPDFCrop)ImportParameter.Box;
                     PlacePdf(currentPage, pdfFullFileName[i - 1], ImportParameter, exitOnError, (i.Equals(1)) ? docParameters : null);
                 }
@@ -646,7 +645,7 @@ namespace PdfNormalizer
             try
             {
                 newDocument = CurrentAppInstance.Documents.Add(Missing.Value);
-                PreferencesDocument preferences = SetPreferences(newDocument);
+                SetPreferences(newDocument);
 
                 InDesignServer.PDFPlacePreference pdfParameters = CurrentAppInstance.PDFPlacePreferences;
                 InDesignServer.DocumentPreference docParameters = newDocument.DocumentPreferences;
