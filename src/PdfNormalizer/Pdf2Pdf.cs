@@ -509,7 +509,7 @@ namespace PdfNormalizer
         /// <returns>InDesignServer.Document</returns>
         public InDesignServer.Document ImportFromPdf(List<Tuple<string, int>> pdfList, bool exitOnError = false)
         {
-            Log.Trace(string.Format("Import '{0}', with parameter: width='{1}', height='{2}', top='{3}', left='{4}'", string.Join(", ", "Nb files: " + pdfList.Count), ImportParameter.PageWidth, ImportParameter.PageHeight, ImportParameter.Top, ImportParameter.Left));
+            Log.Trace(string.Format("Import '{0}', with parameter: width='{1}', height='{2}', top='{3}', left='{4}'", "Nb files: " + pdfList.Count, ImportParameter.PageWidth, ImportParameter.PageHeight, ImportParameter.Top, ImportParameter.Left));
             InDesignServer.Document newDocument = null;
             try
             {
@@ -640,7 +640,7 @@ namespace PdfNormalizer
         /// <returns>InDesignServer.Document</returns>
         public InDesignServer.Document ImportFromPdf(List<string[]> pdfList, bool exitOnError = false)
         {
-            Log.Trace(string.Format("Import '{0}', with parameter: width='{1}', height='{2}', top='{3}', left='{4}'", string.Join(", ", "Nb files: " + pdfList.Count), ImportParameter.PageWidth, ImportParameter.PageHeight, ImportParameter.Top, ImportParameter.Left));
+            Log.Trace(string.Format("Import '{0}', with parameter: width='{1}', height='{2}', top='{3}', left='{4}'", "Nb files: " + pdfList.Count, ImportParameter.PageWidth, ImportParameter.PageHeight, ImportParameter.Top, ImportParameter.Left));
             InDesignServer.Document newDocument = null;
             try
             {
